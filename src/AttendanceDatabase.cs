@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using Wintellect.Sterling.Database;
+
+namespace SimpleAttendance
+{
+    /// <summary>
+    /// Sterling database holding the Student, Enrollment and Attendance tables.
+    /// </summary>
+    public class AttendanceDatabase : BaseDatabaseInstance
+    {
+        /// <summary>
+        /// Index names; queries must use these exact strings to reach each index.
+        /// </summary>
+        public const string STUDENT_NAME = "Student_Name";
+        public const string ENROLLMENT_ENROLLMENTID = "Enrollment_EnrollmentId";
+        public const string ENROLLMENT_STARTDATE = "Enrollment_StartDate";
+        public const string ENROLLMENT_STOPDATE = "Enrollment_StopDate";
+        public const string ATTENDANCE_ENROLLMENTIDANDDATE = "Attendance_EnrollmentIdAndDate";
+
+        public override string Name
+        {
+            get
+            {
+                return "Type Database";
+            }
+        }
+
+        /// <summary>
+        /// Student is keyed by StudentId and Enrollment by EnrollmentId. Attendance is keyed by its
+        /// string key and also indexed by the (EnrollmentId, AttendanceDate) tuple.
+        /// </summary>
+        protected override List<ITableDefinition> _RegisterTables()
+        {
+            return new List<ITableDefinition>
+            {
+                CreateTableDefinition<Student, int >(fg=>fg.StudentId).WithIndex<Student,string,int>( STUDENT_NAME, fg => fg.Name ),
+                CreateTableDefinition<Enrollment, int>(fd => fd.EnrollmentId  ).WithIndex<Enrollment,int,int>(ENROLLMENT_ENROLLMENTID, fd=>fd.EnrollmentId ).WithIndex<Enrollment,DateTime,int> (ENROLLMENT_STARTDATE, fd=>fd.StartDate).WithIndex<Enrollment,DateTime,int> (ENROLLMENT_STOPDATE, fd=>fd.StopDate),
+                CreateTableDefinition<Attendance, string>(fd => fd.AttendanceKey  ).WithIndex<Attendance,int,DateTime,string>(ATTENDANCE_ENROLLMENTIDANDDATE, fd => Tuple.Create(fd.EnrollmentId, fd.AttendanceDate))
+
+            };
+
+        }
+    }
+}
