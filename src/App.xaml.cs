@@ -1,7 +1,6 @@
 using System;
 using System.IO.IsolatedStorage;
 using System.Windows;
-using System.Windows.Browser;
 using System.Windows.Controls;
 
 namespace SimpleAttendance
@@ -45,9 +44,9 @@ namespace SimpleAttendance
         private static void ReportErrorToDOM(ApplicationUnhandledExceptionEventArgs e)
         {
             string errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
-            // Double quotes become single quotes and CRLF pairs become a literal \n, so the
-            // message stays on one line.
-            errorMsg = errorMsg.Replace('"', '\'').Replace("\r\n", @"\n");
+            // Double quotes become single quotes and CRLF pairs, or the bare LF that a stack trace
+            // has off Windows, become a literal \n, so the message stays on one line.
+            errorMsg = errorMsg.Replace('"', '\'').Replace("\r\n", @"\n").Replace("\n", @"\n");
 
             MessageBox.Show(errorMsg);
         }

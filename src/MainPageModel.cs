@@ -102,6 +102,7 @@ namespace SimpleAttendance
             {
                 SetupData();
             }
+            IsDataLoaded = true;
         }
 
 

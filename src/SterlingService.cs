@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Threading;
-using System.Windows.Browser;
 using Wintellect.Sterling;
 
 namespace SimpleAttendance
