@@ -68,9 +68,8 @@ namespace SimpleAttendance.Tests
             }
             Plugin.Exit(application);
 
-            var report = output.ToString();
+            var report = Assert.Single(output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries));
             Assert.StartsWith("Say 'hi'\\nagain", report);
-            Assert.Equal(report.Length - Environment.NewLine.Length, report.IndexOf(Environment.NewLine));
         }
     }
 }
