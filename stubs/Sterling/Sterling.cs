@@ -209,12 +209,14 @@ namespace Wintellect.Sterling.Database
 
     /// <summary>
     /// One table: each record serialized under the key its key function gives, so a loaded
-    /// record is a copy that changes nothing until it is saved.
+    /// record is a copy that changes nothing until it is saved. Index values are taken when a
+    /// record is saved or read, so an index query loads no record until its LazyValue is read.
     /// </summary>
     internal class TableDefinition<T, TKey> : Table where T : class
     {
         private readonly Func<T, TKey> keyFunction;
         private readonly Dictionary<TKey, string> records = new Dictionary<TKey, string>();
+        private readonly Dictionary<TKey, Dictionary<string, object>> indexValues = new Dictionary<TKey, Dictionary<string, object>>();
 
         internal readonly Dictionary<string, Func<T, object>> Indexes = new Dictionary<string, Func<T, object>>();
 
@@ -230,7 +232,7 @@ namespace Wintellect.Sterling.Database
 
         internal override void Save(object instance)
         {
-            records[keyFunction((T)instance)] = JsonSerializer.Serialize((T)instance);
+            Store((T)instance, JsonSerializer.Serialize((T)instance));
         }
 
         internal override object Load(object key)
@@ -241,17 +243,12 @@ namespace Wintellect.Sterling.Database
 
         internal List<TableKey<T, TKey>> Keys()
         {
-            return records.Keys.Select(key => new TableKey<T, TKey>(key, new Lazy<T>(() => (T)Load(key)))).ToList();
+            return records.Keys.Select(key => new TableKey<T, TKey>(key, LazyValue(key))).ToList();
         }
 
         internal List<TableIndex<T, TIndex, TKey>> Index<TIndex>(string indexName)
         {
-            var indexer = Indexes[indexName];
-            return records.Keys.Select(key =>
-            {
-                var value = new Lazy<T>(() => (T)Load(key));
-                return new TableIndex<T, TIndex, TKey>((TIndex)indexer(value.Value), key, value);
-            }).ToList();
+            return records.Keys.Select(key => new TableIndex<T, TIndex, TKey>((TIndex)indexValues[key][indexName], key, LazyValue(key))).ToList();
         }
 
         internal override void Read(TextReader reader)
@@ -259,8 +256,20 @@ namespace Wintellect.Sterling.Database
             string record;
             while ((record = reader.ReadLine()) != null)
             {
-                records[keyFunction(JsonSerializer.Deserialize<T>(record))] = record;
+                Store(JsonSerializer.Deserialize<T>(record), record);
             }
+        }
+
+        private void Store(T instance, string record)
+        {
+            var key = keyFunction(instance);
+            records[key] = record;
+            indexValues[key] = Indexes.ToDictionary(index => index.Key, index => index.Value(instance));
+        }
+
+        private Lazy<T> LazyValue(TKey key)
+        {
+            return new Lazy<T>(() => (T)Load(key));
         }
 
         internal override void Write(TextWriter writer)
