@@ -34,7 +34,7 @@ namespace SimpleAttendance
         {
             base.OnAttached();
             // Invoke uses this reference, so the action must be attached before it is triggered.
-            objTabControl = AssociatedObject;
+            objTabControl = (TabControl)AssociatedObject;
         }
 
         protected override void OnDetaching()

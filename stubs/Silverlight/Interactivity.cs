@@ -7,11 +7,11 @@ namespace System.Windows.Interactivity
 {
     public abstract class TargetedTriggerAction<T> : DependencyObject where T : class
     {
-        protected T AssociatedObject { get; private set; }
+        protected DependencyObject AssociatedObject { get; private set; }
 
         public void Attach(DependencyObject dependencyObject)
         {
-            AssociatedObject = (T)(object)dependencyObject;
+            AssociatedObject = dependencyObject;
             OnAttached();
         }
 
