@@ -246,7 +246,7 @@ namespace SimpleAttendance
         private static string GetAttendanceStatus(int EnrollmentId, DateTime AttendanceDate)
         {
             Wintellect.Sterling.Indexes.TableIndex<Attendance, Tuple<int, DateTime>, string> objAttendanceIndex =
-            SterlingService.Current.Database.Query<Attendance, int, DateTime, string>("Attendance_EnrollmentIdAndDate").
+            SterlingService.Current.Database.Query<Attendance, int, DateTime, string>(AttendanceDatabase.ATTENDANCE_ENROLLMENTIDANDDATE).
             Where(Attendance => Attendance.Index.Item1 == EnrollmentId).Where(Attendance => Attendance.Index.Item2 == AttendanceDate).FirstOrDefault();
             if (objAttendanceIndex != null)
             {
