@@ -250,8 +250,7 @@ namespace SimpleAttendance
             Where(Attendance => Attendance.Index.Item1 == EnrollmentId).Where(Attendance => Attendance.Index.Item2 == AttendanceDate).FirstOrDefault();
             if (objAttendanceIndex != null)
             {
-                var objAttendance = objAttendanceIndex.LazyValue.Value;
-                return objAttendance.AttendanceStatus;
+                return objAttendanceIndex.LazyValue.Value.AttendanceStatus;
             }
             else
             {

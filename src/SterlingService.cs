@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
-using System.Windows.Threading;
 using Wintellect.Sterling;
 
 namespace SimpleAttendance
@@ -50,8 +49,7 @@ namespace SimpleAttendance
             // dispatcher.
             if (!Deployment.Current.CheckAccess())
             {
-                Dispatcher d = Deployment.Current.Dispatcher;
-                d.BeginInvoke(action);
+                Deployment.Current.Dispatcher.BeginInvoke(action);
             }
             else
             {
