@@ -34,9 +34,9 @@ namespace SimpleAttendance
         {
             return new List<ITableDefinition>
             {
-                CreateTableDefinition<Student, int >(fg=>fg.StudentId).WithIndex<Student,string,int>( STUDENT_NAME, fg => fg.Name ),
-                CreateTableDefinition<Enrollment, int>(fd => fd.EnrollmentId  ).WithIndex<Enrollment,int,int>(ENROLLMENT_ENROLLMENTID, fd=>fd.EnrollmentId ).WithIndex<Enrollment,DateTime,int> (ENROLLMENT_STARTDATE, fd=>fd.StartDate).WithIndex<Enrollment,DateTime,int> (ENROLLMENT_STOPDATE, fd=>fd.StopDate),
-                CreateTableDefinition<Attendance, string>(fd => fd.AttendanceKey  ).WithIndex<Attendance,int,DateTime,string>(ATTENDANCE_ENROLLMENTIDANDDATE, fd => Tuple.Create(fd.EnrollmentId, fd.AttendanceDate))
+                CreateTableDefinition<Student, int >(student=>student.StudentId).WithIndex<Student,string,int>( STUDENT_NAME, student => student.Name ),
+                CreateTableDefinition<Enrollment, int>(enrollment => enrollment.EnrollmentId  ).WithIndex<Enrollment,int,int>(ENROLLMENT_ENROLLMENTID, enrollment=>enrollment.EnrollmentId ).WithIndex<Enrollment,DateTime,int> (ENROLLMENT_STARTDATE, enrollment=>enrollment.StartDate).WithIndex<Enrollment,DateTime,int> (ENROLLMENT_STOPDATE, enrollment=>enrollment.StopDate),
+                CreateTableDefinition<Attendance, string>(attendance => attendance.AttendanceKey  ).WithIndex<Attendance,int,DateTime,string>(ATTENDANCE_ENROLLMENTIDANDDATE, attendance => Tuple.Create(attendance.EnrollmentId, attendance.AttendanceDate))
 
             };
 
