@@ -129,11 +129,11 @@ namespace SimpleAttendance
             select new { Enrollment, Student };
 
             var rslts2 =
-            from nn in rslts
-            where nn.Enrollment.StudentId == nn.Student.StudentId
-            where nn.Enrollment.StartDate <= AttendanceDate
-            where nn.Enrollment.StopDate >= AttendanceDate
-            select new { nn.Enrollment, nn.Student };
+            from objEnrollmentStudent in rslts
+            where objEnrollmentStudent.Enrollment.StudentId == objEnrollmentStudent.Student.StudentId
+            where objEnrollmentStudent.Enrollment.StartDate <= AttendanceDate
+            where objEnrollmentStudent.Enrollment.StopDate >= AttendanceDate
+            select new { objEnrollmentStudent.Enrollment, objEnrollmentStudent.Student };
 
             var Final =
             from rs2 in rslts2
@@ -247,7 +247,7 @@ namespace SimpleAttendance
         {
             Wintellect.Sterling.Indexes.TableIndex<Attendance, Tuple<int, DateTime>, string> objAttendanceIndex =
             SterlingService.Current.Database.Query<Attendance, int, DateTime, string>(AttendanceDatabase.ATTENDANCE_ENROLLMENTIDANDDATE).
-            Where(Attendance => Attendance.Index.Item1 == EnrollmentId).Where(Attendance => Attendance.Index.Item2 == AttendanceDate).FirstOrDefault();
+            Where(objIndex => objIndex.Index.Item1 == EnrollmentId).Where(objIndex => objIndex.Index.Item2 == AttendanceDate).FirstOrDefault();
             if (objAttendanceIndex != null)
             {
                 return objAttendanceIndex.LazyValue.Value.AttendanceStatus;

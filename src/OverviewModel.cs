@@ -139,15 +139,15 @@ namespace SimpleAttendance
         {
             // If the data hasn't been created, don't do anything here
 
-            bool b = false;
+            bool blnDataExists = false;
             // Only checks whether at least one student exists; the loop stops at the first key
             // found.
             foreach (var q in SterlingService.Current.Database.Query<Student, int>())
             {
-                b = true;
+                blnDataExists = true;
                 break;
             }
-            if (b)
+            if (blnDataExists)
             {
                 #region Clear collections
                 // Clearing before the loads keeps repeated runs from adding duplicate rows.
@@ -200,7 +200,7 @@ namespace SimpleAttendance
 
                                #region Present Count
                                // Count Present on any day
-                               P = (from Attendance
+                               P = (from objEnrollmentAttendance
                                    in (from Enrollment
                                        in Enrollments
                                        from objAttendance in colAttendance
@@ -208,7 +208,7 @@ namespace SimpleAttendance
                                           .Where(d => d.objEnrollment.StudentId == Student.StudentId)
                                           .Where(d => d.objEnrollment.EnrollmentId == d.objAttendance.EnrollmentId)
                                           .Where(d => d.objAttendance.AttendanceStatus == "P")
-                                    select Attendance).Count()
+                                    select objEnrollmentAttendance).Count()
 
 
 
@@ -217,7 +217,7 @@ namespace SimpleAttendance
 
                                #region Tardy Count
                                // Count Tardy on any day
-                               T = (from Attendance
+                               T = (from objEnrollmentAttendance
                                    in (from Enrollment
                                        in Enrollments
                                        from objAttendance in colAttendance
@@ -228,7 +228,7 @@ namespace SimpleAttendance
 
 
 
-                                    select Attendance).Count()
+                                    select objEnrollmentAttendance).Count()
 
 
 
@@ -238,7 +238,7 @@ namespace SimpleAttendance
 
                                #region Excused Count
                                // Count Excused on any day
-                               E = (from Attendance
+                               E = (from objEnrollmentAttendance
                                    in (from Enrollment
                                        in Enrollments
                                        from objAttendance in colAttendance
@@ -249,7 +249,7 @@ namespace SimpleAttendance
 
 
 
-                                    select Attendance).Count()
+                                    select objEnrollmentAttendance).Count()
 
 
 
@@ -259,7 +259,7 @@ namespace SimpleAttendance
 
                                #region Unexcused Count
                                // Count Unexcused on any day
-                               U = (from Attendance
+                               U = (from objEnrollmentAttendance
                                    in (from Enrollment
                                        in Enrollments
                                        from objAttendance in colAttendance
@@ -267,7 +267,7 @@ namespace SimpleAttendance
                                           .Where(d => d.objEnrollment.StudentId == Student.StudentId)
                                           .Where(d => d.objEnrollment.EnrollmentId == d.objAttendance.EnrollmentId)
                                           .Where(d => d.objAttendance.AttendanceStatus == "U")
-                                     select Attendance).Count()
+                                     select objEnrollmentAttendance).Count()
                                #endregion
 
 
