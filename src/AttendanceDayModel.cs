@@ -151,7 +151,7 @@ namespace SimpleAttendance
                 StudentId = rs2.Student.StudentId
             };
             
-            // Final is a deferred query; enumerating it here runs GetAttendanceForDay once for
+            // Final is a deferred query; enumerating it here runs GetAttendanceStatus once for
             // each row, one index lookup per row.
             foreach (AttendanceForDay objAFD in Final)
             {

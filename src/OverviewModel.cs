@@ -184,6 +184,7 @@ namespace SimpleAttendance
 
                 #region Create StudentOverview List
                 // Compute totals for each student
+                // A status code other than P, T, E or U is counted in none of the four totals.
                 var ttls = from Student
                            in Students
                            select new StudentOverview()
@@ -290,9 +291,6 @@ namespace SimpleAttendance
         #region Implementation of PropertyChanged
         public event PropertyChangedEventHandler PropertyChanged;
 
-        /// <summary>
-        /// A status code other than P, T, E or U is counted in none of the four totals.
-        /// </summary>
         private void NotifyPropertyChanged(string info)
         {
             if (PropertyChanged != null)
